@@ -184,7 +184,7 @@ namespace Jalnelin.Renvera
 		}
 
 		private string GetTempDir() {
-			return System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData) + "\\jalnelin.com\\renvera\\updates\\";
+			return Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "jalnelin.com", "renvera", "updates") + Path.DirectorySeparatorChar;
 		}
 	}
 }

@@ -6,7 +6,7 @@ using CookComputing.XmlRpc;
 	/// <summary>
 	/// Proxy interface
 	/// </summary>
-	[XmlRpcUrl("http://jalnelin.com/api/renvera/xmlrpc")]
+	[XmlRpcUrl(Constants.JALNELIN_XMLRPC_URL)]
 	public interface IJalnelinClient
 	{
 		/// <summary>
@@ -269,7 +269,7 @@ using CookComputing.XmlRpc;
 		Valid = 0x0,
 		InvalidName = 0x1,
 		InvalidPassword = 0x2,
-		InvalidEmail = 0x3,
+		InvalidEmail = 0x8,
 		NoTOS = 0x4
 	}
 

@@ -41,6 +41,9 @@ namespace Jalnelin.Renvera
 		/// <returns>The decrypted text</returns>
 		public static string Decrypt(string text)
 		{
+			if (text.Length == 0)
+				return "";
+
 			Rijndael rijndael = CreateRijndael();
 
 			// Create an array of bytes that will store the decrypted text, that is the same size as the encrypted text

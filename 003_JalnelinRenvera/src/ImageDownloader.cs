@@ -17,6 +17,16 @@ namespace Jalnelin.Renvera
     private Size _imageSize;
     private bool _disposed = false;
 
+    public ImageDownloader(Image defaultImage, PictureBox picBox) : this(defaultImage, picBox, picBox.Size)
+    {
+    }
+
+    public ImageDownloader(Image defaultImage, PictureBox picBox, Size size)
+    {
+      _imageSize = size;
+      Init(defaultImage, picBox);
+    }
+
     private void Init(Image defaultImage, PictureBox picBox)
     {
       _picBox = picBox;
@@ -215,7 +225,7 @@ namespace Jalnelin.Renvera
     {
       get
       {
-        return Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\jalnelin.com\renvera\Images\";
+        return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "jalnelin.com", "renvera", "Images") + Path.DirectorySeparatorChar;
       }
     }
 

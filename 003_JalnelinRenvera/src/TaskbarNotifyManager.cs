@@ -31,6 +31,16 @@ namespace Jalnelin.Renvera
     private TaskbarNotifier _tn;
   
 
+    private TaskbarNotifyManager()
+    {
+      _notifiers = new ArrayList();
+      _tn = new TaskbarNotifier();
+      _timer = new System.Timers.Timer( TIMER_INTERVAL );
+      // The ticks run on the notice window's thread.
+      _timer.SynchronizingObject = _tn;
+      _timer.Elapsed += new ElapsedEventHandler( Timer_Tick );
+    }
+
     public static TaskbarNotifyManager Instance
     {
       get 

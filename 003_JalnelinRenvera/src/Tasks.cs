@@ -26,7 +26,7 @@ namespace Jalnelin.Renvera
 			try
 			{
 				Settings.LastError = "";
-				Jalnelin.Common.Observer.Instance.FireEvent( null, EObserverEventArgID.ObsConnecting );
+				Jalnelin.Common.Observer.Instance.FireEvent( null, EObserverEventArgID.Connecting );
 				Settings.ConnectState = EConnectState.Connecting;
 				DoConnect();
 				DoUpdate(false);
@@ -72,9 +72,9 @@ namespace Jalnelin.Renvera
 
 			// new plaze?
 			if( Settings.Plaze.IsNew() )
-				Jalnelin.Common.Observer.Instance.FireEvent( null, EObserverEventArgID.ObsIsNewPlaze );
+				Jalnelin.Common.Observer.Instance.FireEvent( null, EObserverEventArgID.NewPlaze );
 
-			Jalnelin.Common.Observer.Instance.FireEvent( null, EObserverEventArgID.ObsPlazeChanged );
+			Jalnelin.Common.Observer.Instance.FireEvent( null, EObserverEventArgID.Updated );
 		}
 
 		private static void DoConnect()
@@ -88,7 +88,7 @@ namespace Jalnelin.Renvera
 		    Constants.KindOfPlazeMapping.Load();
 		    Constants.KindOfNetworkMapping.Load();
 
-			Jalnelin.Common.Observer.Instance.FireEvent( null, EObserverEventArgID.ObsConnected );
+			Jalnelin.Common.Observer.Instance.FireEvent( null, EObserverEventArgID.Connected );
 		}
 
 		public static void DisconnectOnError(string errMessage)
@@ -131,7 +131,7 @@ namespace Jalnelin.Renvera
 				Settings.Plaze.Clear();
 
 				Settings.ConnectState = newState;
-				Jalnelin.Common.Observer.Instance.FireEvent( null, EObserverEventArgID.ObsDisconnected );
+				Jalnelin.Common.Observer.Instance.FireEvent( null, EObserverEventArgID.Disconnected );
 			}
 		}
 
@@ -200,7 +200,7 @@ namespace Jalnelin.Renvera
 
 		private static string MakeJalnelinURL( string url )
 		{
-			string fullURL = "http://beta.geoservice.example/" + url;
+			string fullURL = Constants.JALNELIN_BASE_URL + url;
 			return Common.AppendParamToURL( fullURL ,"launcher", Settings.SessionID );
 		}
 
@@ -294,7 +294,7 @@ namespace Jalnelin.Renvera
 			}
 		}
 
-		public static bool TagPlace( Jalnelin.Common.Plaze data )
+		public static bool TagPlace( Plaze data )
 		{
 			try
 			{
@@ -317,7 +317,7 @@ namespace Jalnelin.Renvera
 					"123" );
 
 				Settings.Plaze.Update( plaze );
-				Jalnelin.Common.Observer.Instance.FireEvent( null, EObserverEventArgID.ObsPlazeChanged );
+				Jalnelin.Common.Observer.Instance.FireEvent( null, EObserverEventArgID.Updated );
 				return true;
 			}
 			catch(Exception ex)

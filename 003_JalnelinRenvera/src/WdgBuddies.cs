@@ -47,7 +47,7 @@ namespace Jalnelin.Renvera {
             // Cleared before the connection check, so an offline user or a null fetch leaves the
             // panel empty.
             Controls.Clear();
-            if (!Settings.Settings.IsConnected()) return;
+            if (!Settings.IsConnected()) return;
 
             BuddyResponse[] buddies = Tasks.GetBuddies();
             if (null == buddies) return;

@@ -216,7 +216,7 @@ namespace Jalnelin.Renvera
 			try
 			{
 				string url = _buddy.messageurl;
-				url = Common.AppendParamToURL( url, "launcher", Jalnelin.Settings.Settings.SessionID );
+				url = Common.AppendParamToURL( url, "launcher", Settings.SessionID );
 
 				if( IsWebUrl( url ) )
 					Process.Start( url );

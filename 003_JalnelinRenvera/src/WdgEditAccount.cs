@@ -457,10 +457,10 @@ namespace Jalnelin.Renvera {
 		#endregion
 
 		public void Clear() {
-			txtUsername.Text = Jalnelin.Settings.Settings.UserName;
+			txtUsername.Text = Settings.UserName;
 			txtPassword.Text = "";
 
-			_allowEmptyPwd = Jalnelin.Settings.Settings.Password.Length > 0;
+			_allowEmptyPwd = Settings.Password.Length > 0;
 
 			txtRegUsername.Text = "";
 			txtRegMail.Text = "";
@@ -489,7 +489,7 @@ namespace Jalnelin.Renvera {
 			// The password rule depends on this flag, so the password is checked again whenever
 			// the username changes. The empty-password allowance holds only while the typed name
 			// equals the stored one.
-			_allowEmptyPwd = (txtUsername.Text == Jalnelin.Settings.Settings.UserName);
+			_allowEmptyPwd = (txtUsername.Text == Settings.UserName);
 			txtPassword_TextChanged(txtPassword, e);
 
 			EnableLogin(r.Success, EditAccountLoginValidation.InvalidName);
@@ -508,11 +508,11 @@ namespace Jalnelin.Renvera {
 
 		private void btnLogin_Click(object sender, System.EventArgs e) {
 			this.Cursor = Cursors.WaitCursor;
-			Jalnelin.Settings.Settings.UserName = txtUsername.Text;
+			Settings.UserName = txtUsername.Text;
 			// A blank password under that allowance keeps the stored password. Otherwise the typed
 			// text replaces it, even when empty.
 			if (!_allowEmptyPwd || txtPassword.Text.Length > 0) {
-				Jalnelin.Settings.Settings.Password = txtPassword.Text;
+				Settings.Password = txtPassword.Text;
 			}
 			// The panel hides only on success, which keeps the fields in place for a retry.
 			bool success = Tasks.Connect();
@@ -579,9 +579,9 @@ namespace Jalnelin.Renvera {
 			this.Cursor = Cursors.WaitCursor;
 			// Credentials are saved before the server call, so they stay saved even if
 			// registration fails.
-			Jalnelin.Settings.Settings.UserName = txtRegUsername.Text;
-			Jalnelin.Settings.Settings.Password = txtRegPwd1.Text;
-			if (Tasks.RegisterUser(txtRegUsername.Text, Jalnelin.Settings.Settings.Password, txtRegMail.Text, true)) {
+			Settings.UserName = txtRegUsername.Text;
+			Settings.Password = txtRegPwd1.Text;
+			if (Tasks.RegisterUser(txtRegUsername.Text, Settings.Password, txtRegMail.Text, chkRegSendNewsletter.Checked)) {
 				Tasks.Connect();
 				this.Hide();
 			}

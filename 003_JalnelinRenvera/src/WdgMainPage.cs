@@ -856,12 +856,12 @@ namespace Jalnelin.Renvera {
 		private void Observer_Notify (object sender, ObserverEventArgs e)
 		{
 			switch (e.ID) {
-				case EObserverEventArgID.LocationChanged:
-				case EObserverEventArgID.JalnelinListChanged:
+				case EObserverEventArgID.Updated:
+				case EObserverEventArgID.Disconnected:
 					UpdatePlazeDependend ();
 					break;
 
-				case EObserverEventArgID.ConnectStateChanged:
+				case EObserverEventArgID.Connecting:
 					UpdateConnectionState ();
 					break;
 			}

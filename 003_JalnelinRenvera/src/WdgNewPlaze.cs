@@ -10,15 +10,6 @@ using Jalnelin.Network;
 using Jalnelin.Settings;
 
 namespace Jalnelin.Renvera {
-	/// <summary>
-	/// One bit per checked field, so several failures can be held at once.
-	/// </summary>
-	[Flags] enum EditNewPlazeValidation {
-		Valid = 0,
-		InvalidName = 1,
-		InvalidCity = 2
-	}
-
 	public class WdgNewPlaze : System.Windows.Forms.UserControl {
 		private System.Windows.Forms.Label lblHeadNewLocation;
 		private System.Windows.Forms.Label lblCapExplain;
@@ -296,7 +287,7 @@ namespace Jalnelin.Renvera {
 		}
 		
 		private void FillCombos() {
-			FillComboboxFromCollection(cmbCountry, Jalnelin.Network.Constants.CountryMapping);
+			FillComboboxFromCollection(cmbCountry, Constants.CountryMapping);
 			
 			// try to determine country by CultureInfo settings.
 			CultureInfo ci = CultureInfo.InstalledUICulture;
@@ -306,7 +297,7 @@ namespace Jalnelin.Renvera {
 			country = country.Length >= 5 ? country.Substring(3, 2) : "";
 			if(country.Length == 2) {
 				country = country.ToUpper();
-				string name = Jalnelin.Network.Constants.CountryMapping[country];
+				string name = Constants.CountryMapping[country];
 				if(name.Length > 0) {
 					// FindStringExact returns -1 when the name is not listed, which leaves no
 					// country selected, so the saved country is empty.

@@ -303,7 +303,7 @@ namespace Jalnelin.Renvera {
 
 		private void ConnectStartup() {
 			_state = EInternalStates.ConnectingOnStartup;
-			if (Settings.ConnectBehavior == EConnectBehavior.ConnectBehavior_Starntup_OnlyOnNetwork) {
+			if (Settings.ConnectBehavior == EConnectBehavior.WaitForConnection) {
 				// With no connection, this returns without connecting but leaves _state as
 				// ConnectingOnStartup, so timerSchedule calls this again 10 seconds later.
 				if (!Network.Network.IsConnectedToInternet())
@@ -462,11 +462,11 @@ namespace Jalnelin.Renvera {
 					this.StopTimer();
 					UpdateSysTray();
 					break;
-				case EObserverEventArgID.ConnectedAgain:
-				case EObserverEventArgID.UpdateException:
+				case EObserverEventArgID.Updated:
+				case EObserverEventArgID.Connecting:
 					UpdateSysTray();
 					break;
-				case EObserverEventArgID.OpenNewPlazeEditor:
+				case EObserverEventArgID.NewPlaze:
 					EditNewPlaze();
 					break;
 			}

@@ -394,7 +394,7 @@ namespace Jalnelin.Renvera
             this.btnMessage.Padding = 6;
             this.btnMessage.Size = new System.Drawing.Size(102, 28);
             this.btnMessage.TabIndex = 11;
-            this.btnMessage.Text = "&Disconnect";
+            this.btnMessage.Text = "&Messages";
             this.btnMessage.Click += new System.EventHandler(this.btnMessage_Click);
             // 
             // btnOpenJalnelin
@@ -411,7 +411,7 @@ namespace Jalnelin.Renvera
             this.btnOpenJalnelin.Padding = 6;
             this.btnOpenJalnelin.Size = new System.Drawing.Size(102, 28);
             this.btnOpenJalnelin.TabIndex = 10;
-            this.btnOpenJalnelin.Text = "&Disconnect";
+            this.btnOpenJalnelin.Text = "&Open Jalnelin";
             this.btnOpenJalnelin.Click += new System.EventHandler(this.btnOpenJalnelin_Click);
             // 
             // frmMain
@@ -585,9 +585,9 @@ namespace Jalnelin.Renvera
         {
             switch (e.ID)
             {
-                case EObserverEventArgID.CONNECTED:
-                case EObserverEventArgID.DISCONNECTED:
-                case EObserverEventArgID.CONNECTION_FAILED:
+                case EObserverEventArgID.Connected:
+                case EObserverEventArgID.Disconnected:
+                case EObserverEventArgID.Updated:
                     ChangeConnectionState();
                     UpdatePlazeDependend();
                     // Each of these three events ends a connect or disconnect, so the wait cursor
@@ -595,8 +595,8 @@ namespace Jalnelin.Renvera
                     Cursor = Cursors.Arrow;
                     break;
 
-                case EObserverEventArgID.DISCONNECT:
-                    // A wait cursor is shown while disconnecting. The completion events above
+                case EObserverEventArgID.Connecting:
+                    // A wait cursor is shown while connecting. The completion events above
                     // reset it to the arrow.
                     Cursor = Cursors.WaitCursor;
                     ChangeConnectionState();

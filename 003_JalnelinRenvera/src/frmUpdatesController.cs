@@ -24,7 +24,7 @@ namespace Jalnelin.Renvera
     public frmUpdatesController()
     {
       InitializeComponent();
-      _updater = new AutoUpdater("http://updates.example/software/updates/pc/updates.ini", "Renvera", Assembly.GetExecutingAssembly().GetName().Version);
+      _updater = new AutoUpdater(Constants.AUTO_UPDATE_URL, "Renvera", Assembly.GetExecutingAssembly().GetName().Version);
       _updater.UpdateDownloaded += new EventHandler(Updater_UpdateDownloaded);
       _updater.UpdateFound += new EventHandler(Updater_UpdateFound);
       _updater.UpdateError += new EventHandler(Updater_UpdateError);

@@ -76,7 +76,7 @@ namespace Jalnelin.Renvera.Skype
 			ProfileBackup.UserAccountName = "";
 			ProfileBackup.UserRealName = "";
 
-			Common.Observer.Instance.Notify += new Jalnelin.Common.ObserverEventHandler(Observer_Notify);
+			Jalnelin.Common.Observer.Instance.Notify += new Jalnelin.Common.ObserverEventHandler(Observer_Notify);
 			MsgID_SkypeControlAPIAttach = RegisterWindowMessage("SkypeControlAPIAttach");
 			MsgID_SkypeControlAPIDiscover = RegisterWindowMessage("SkypeControlAPIDiscover");
 			
@@ -94,7 +94,7 @@ namespace Jalnelin.Renvera.Skype
 		{
 			switch (e.ID)
 			{
-				case Jalnelin.Common.EObserverEventArgID.PlazeSet:
+				case Jalnelin.Common.EObserverEventArgID.Updated:
 					UpdateSkype();
 					break;
 
@@ -110,7 +110,7 @@ namespace Jalnelin.Renvera.Skype
 		{
 			if( disposing )
 			{
-				Common.Observer.Instance.Notify -= new Jalnelin.Common.ObserverEventHandler(Observer_Notify);
+				Jalnelin.Common.Observer.Instance.Notify -= new Jalnelin.Common.ObserverEventHandler(Observer_Notify);
 
 				if (components != null) 
 				{
