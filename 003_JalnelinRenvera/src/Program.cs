@@ -13,6 +13,9 @@ namespace Jalnelin.Renvera
 		public static void Main(string[] args)
 		{
 			bool winstart = Array.IndexOf(args, "/winstart") >= 0;
+			// The notice window belongs to this thread, which runs the windows; the updater adds
+			// its notices from a background thread.
+			TaskbarNotifyManager notices = TaskbarNotifyManager.Instance;
 			if (frmController.Instance.Start(winstart))
 			{
 				Application.Run();

@@ -546,7 +546,7 @@ namespace Jalnelin.Renvera {
 			this.lblHeadName.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.lblHeadName.Location = new System.Drawing.Point(15, 12);
 			this.lblHeadName.Name = "lblHeadName";
-			this.lblHeadName.Size = new System.Drawing.Size(209, 16);
+			this.lblHeadName.Size = new System.Drawing.Size(209, 20);
 			this.lblHeadName.TabIndex = 0;
 			this.lblHeadName.Text = "Plaze";
 			// 
@@ -806,7 +806,7 @@ namespace Jalnelin.Renvera {
 			// 
 			this.lblHeadFindPeople.Location = new System.Drawing.Point(183, 12);
 			this.lblHeadFindPeople.Name = "lblHeadFindPeople";
-			this.lblHeadFindPeople.Size = new System.Drawing.Size(106, 16);
+			this.lblHeadFindPeople.Size = new System.Drawing.Size(106, 20);
 			this.lblHeadFindPeople.TabIndex = 10;
 			this.lblHeadFindPeople.Text = "Find people";
 			// 
@@ -814,7 +814,7 @@ namespace Jalnelin.Renvera {
 			// 
 			this.lblHeadFindStuff.Location = new System.Drawing.Point(16, 12);
 			this.lblHeadFindStuff.Name = "lblHeadFindStuff";
-			this.lblHeadFindStuff.Size = new System.Drawing.Size(106, 16);
+			this.lblHeadFindStuff.Size = new System.Drawing.Size(106, 20);
 			this.lblHeadFindStuff.TabIndex = 5;
 			this.lblHeadFindStuff.Text = "Find Jalnelin";
 			// 

@@ -346,7 +346,7 @@ namespace Jalnelin.Renvera {
 			
 			string plazeTimezone = "GMT";
 			plazeTimezone += (offset >= 0 ? "+" : "-");
-			plazeTimezone += offset.ToString("00");
+			plazeTimezone += Math.Abs(offset).ToString("00");
 			plazeTimezone += ":00";
 			
 			plaze.Timezone = plazeTimezone;

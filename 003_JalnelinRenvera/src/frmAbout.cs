@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace Jalnelin.Renvera
@@ -20,7 +21,7 @@ namespace Jalnelin.Renvera
 
 			WidgetStyler.StyleForm(this);
 
-			lblValVersion.Text = "Version " + Application.ProductVersion;
+			lblValVersion.Text = "Version " + Assembly.GetExecutingAssembly().GetName().Version;
 		}
 
 		protected override void Dispose(bool disposing)

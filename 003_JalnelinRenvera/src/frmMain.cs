@@ -509,17 +509,17 @@ namespace Jalnelin.Renvera
                     // The page is cleared before it is shown, so input from an earlier visit is
                     // not carried over.
                     wdgNewPlaze.Clear();
-                    wdgNewPlaze.Visible = true;
                     wdgEditAccount.Visible = false;
                     wdgMainPage.Visible = false;
+                    wdgNewPlaze.Visible = true;
                     break;
                 }
 
                 case MainFormWidgets.Account:
                     wdgEditAccount.Clear();
                     wdgNewPlaze.Visible = false;
-                    wdgEditAccount.Visible = true;
                     wdgMainPage.Visible = false;
+                    wdgEditAccount.Visible = true;
                     break;
 
                 default:

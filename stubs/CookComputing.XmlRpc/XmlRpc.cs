@@ -9,6 +9,7 @@ using System.Net;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using System.Runtime.Serialization;
 using System.Text;
 using System.Xml;
 
@@ -53,8 +54,10 @@ namespace CookComputing.XmlRpc
 	}
 
 	/// <summary>
-	/// A fault response of the server
+	/// A fault response of the server. Serializable, because the proxy hands it back through
+	/// remoting.
 	/// </summary>
+	[Serializable]
 	public class XmlRpcFaultException : Exception
 	{
 		private int _faultCode;
@@ -64,6 +67,19 @@ namespace CookComputing.XmlRpc
 		{
 			_faultCode = faultCode;
 			_faultString = faultString;
+		}
+
+		protected XmlRpcFaultException(SerializationInfo info, StreamingContext context) : base(info, context)
+		{
+			_faultCode = info.GetInt32("FaultCode");
+			_faultString = info.GetString("FaultString");
+		}
+
+		public override void GetObjectData(SerializationInfo info, StreamingContext context)
+		{
+			base.GetObjectData(info, context);
+			info.AddValue("FaultCode", _faultCode);
+			info.AddValue("FaultString", _faultString);
 		}
 
 		public int FaultCode
@@ -80,9 +96,14 @@ namespace CookComputing.XmlRpc
 	/// <summary>
 	/// An HTTP error status instead of an XML-RPC response
 	/// </summary>
+	[Serializable]
 	public class XmlRpcServerException : Exception
 	{
 		public XmlRpcServerException(string message) : base(message)
+		{
+		}
+
+		protected XmlRpcServerException(SerializationInfo info, StreamingContext context) : base(info, context)
 		{
 		}
 	}

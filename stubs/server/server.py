@@ -2,6 +2,7 @@
 """Stand-in for the jalnelin.com server, which can't be had: the launcher XML-RPC interface, the
 update file with its installer, and the images, with real state kept in memory.
 
+The update's file to install is the installer stand-in of stubs/installer, once built.
 The program reaches it as its HTTP proxy, so requests arrive with absolute URLs and it answers for
 every host the program names. Start it with:
 
@@ -9,6 +10,7 @@ every host the program names. Start it with:
 """
 import argparse
 import hashlib
+import os
 import re
 import struct
 import sys
@@ -32,11 +34,13 @@ COUNTRIES = {"AT": "Austria", "CH": "Switzerland", "DE": "Germany", "ES": "Spain
 
 
 def blank_png():
-    """A one-pixel white PNG, the placeholder for every picture."""
+    """A light grey PNG, the placeholder for every picture."""
     def chunk(kind, data):
         return struct.pack(">I", len(data)) + kind + data + struct.pack(">I", zlib.crc32(kind + data))
-    return (b"\x89PNG\r\n\x1a\n" + chunk(b"IHDR", struct.pack(">IIBBBBB", 1, 1, 8, 2, 0, 0, 0))
-            + chunk(b"IDAT", zlib.compress(b"\x00\xff\xff\xff")) + chunk(b"IEND", b""))
+    width, height = 160, 90
+    rows = (b"\x00" + b"\xee" * 3 * width) * height
+    return (b"\x89PNG\r\n\x1a\n" + chunk(b"IHDR", struct.pack(">IIBBBBB", width, height, 8, 2, 0, 0, 0))
+            + chunk(b"IDAT", zlib.compress(rows)) + chunk(b"IEND", b""))
 
 
 class Jalnelin:
@@ -188,7 +192,7 @@ class Jalnelin:
             return self.users[nickname]["messages"]
 
 
-def make_handler(jalnelin, update_version, log):
+def make_handler(jalnelin, update_version, installer, log):
     dispatcher = SimpleXMLRPCDispatcher(allow_none=False, encoding="utf-8")
     for name in ("register", "login", "logoff", "plazeinfo", "tag", "update", "buddies",
                  "getPlazeClasses", "getPlazeTechClasses", "getCountryCodes"):
@@ -217,10 +221,9 @@ def make_handler(jalnelin, update_version, log):
                 ini = "[Renvera]\r\nVersion=%s\r\nUrl=http://%s/software/updates/pc/Renvera-%s.exe\r\n" % (
                     update_version, host, update_version)
                 return self.reply(200, ini.encode(), "text/plain")
-            if re.search(r"/software/updates/pc/Renvera-[0-9.]+\.exe$", url.path):
-                # the installer stand-in: a script that says it ran
-                return self.reply(200, b"#!/bin/sh\necho renvera installer stand-in ran\n",
-                                  "application/octet-stream")
+            if re.search(r"/software/updates/pc/Renvera-[0-9.]+\.exe$", url.path) and os.path.exists(installer):
+                with open(installer, "rb") as f:
+                    return self.reply(200, f.read(), "application/octet-stream")
             if url.path.endswith(".png"):
                 return self.reply(200, png, "image/png")
             self.reply(404, b"not found", "text/plain")
@@ -237,10 +240,13 @@ def main():
     parser.add_argument("--port", type=int, default=8080)
     parser.add_argument("--update-version", default="0.9.0",
                         help="the version the update file offers (default: older than the program)")
+    parser.add_argument("--installer", default=os.path.join(os.path.dirname(os.path.abspath(__file__)), "..",
+                        "installer", "bin", "Debug", "net48", "RenveraSetup.exe"),
+                        help="the file the update offers to install (default: the installer stand-in)")
     parser.add_argument("--quiet", action="store_true", help="log no requests")
     args = parser.parse_args()
     server = ThreadingHTTPServer(("127.0.0.1", args.port),
-                                 make_handler(Jalnelin(), args.update_version, not args.quiet))
+                                 make_handler(Jalnelin(), args.update_version, args.installer, not args.quiet))
     server.daemon_threads = True
     print("jalnelin.com stand-in on 127.0.0.1:%d" % args.port, flush=True)
     server.serve_forever()
