@@ -99,31 +99,25 @@ namespace Jalnelin.Renvera.Tests
 		}
 
 		#region reflection
-		public static object Get(object target, string name)
+		private static FieldInfo FindField(object target, string name)
 		{
-			Type type = target as Type ?? target.GetType();
-			for (; type != null; type = type.BaseType)
+			for (Type type = target as Type ?? target.GetType(); type != null; type = type.BaseType)
 			{
 				FieldInfo field = type.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
 				if (field != null)
-					return field.GetValue(target is Type ? null : target);
+					return field;
 			}
 			throw new MissingFieldException(name);
 		}
 
+		public static object Get(object target, string name)
+		{
+			return FindField(target, name).GetValue(target is Type ? null : target);
+		}
+
 		public static void Set(object target, string name, object value)
 		{
-			Type type = target as Type ?? target.GetType();
-			for (; type != null; type = type.BaseType)
-			{
-				FieldInfo field = type.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
-				if (field != null)
-				{
-					field.SetValue(target is Type ? null : target, value);
-					return;
-				}
-			}
-			throw new MissingFieldException(name);
+			FindField(target, name).SetValue(target is Type ? null : target, value);
 		}
 
 		public static object Call(object target, string name, params object[] args)
