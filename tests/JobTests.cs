@@ -642,6 +642,8 @@ namespace Jalnelin.Renvera.Tests
 			Assert.IsTrue(Help.Pump(delegate { return message.Text == "An update for Renvera was found. Click to download." && notice.Visible; }), "a notice");
 			Assert.IsTrue(tray.Visible);
 			Assert.AreEqual("An update for Renvera was found. Double click to download", tray.Text);
+			Control window = Help.Field<Control>(tray, "window");
+			Assert.IsTrue(window.IsHandleCreated && !window.InvokeRequired, "the update icon's window belongs to the UI thread");
 
 			Help.Call(TaskbarNotifyManager.Instance, "StopTimer");
 			Help.Click(notice, "Notice_Click");
@@ -651,6 +653,7 @@ namespace Jalnelin.Renvera.Tests
 
 			Help.Click(updates, "trayUpdates_DoubleClick");
 			Assert.IsNull(Help.Get(frmController.Instance, "sysTray"), "the program shut down");
+			Assert.IsFalse((bool)Help.Get(tray, "systray_active"), "the update icon left the tray");
 			Assert.IsTrue(Help.Pump(delegate { return File.Exists(installer + ".started"); }), "the downloaded installer runs");
 		}
 

@@ -24,6 +24,9 @@ namespace Jalnelin.Renvera
     public frmUpdatesController()
     {
       InitializeComponent();
+      // The window, and so the tray icon's, belongs to the thread that creates it;
+      // UpdateUpdatesTray passes the updater's calls from other threads over to it.
+      CreateHandle();
       _updater = new AutoUpdater(Constants.AUTO_UPDATE_URL, "Renvera", Assembly.GetExecutingAssembly().GetName().Version);
       _updater.UpdateDownloaded += new EventHandler(Updater_UpdateDownloaded);
       _updater.UpdateFound += new EventHandler(Updater_UpdateFound);
@@ -37,6 +40,8 @@ namespace Jalnelin.Renvera
     {
       if (disposing && components != null)
       {
+        // hidden first: under Mono a tray icon disposed while shown can come back and hang the exit
+        EndUpdateTray();
         components.Dispose();
       }
       base.Dispose(disposing);
@@ -77,6 +82,11 @@ namespace Jalnelin.Renvera
     {
       if (trayUpdates == null)
       {
+        return;
+      }
+      if (InvokeRequired)
+      {
+        BeginInvoke(new MethodInvoker(UpdateUpdatesTray));
         return;
       }
       trayUpdates.Icon = GetUpdateStatusIcon();
