@@ -30,6 +30,9 @@ namespace Jalnelin.Renvera.Tests
 		[OneTimeSetUp]
 		public void Start()
 		{
+			// west of UTC, with no summer time, before anything reads the time zone
+			Environment.SetEnvironmentVariable("TZ", "America/Bogota");
+			TimeZoneInfo.ClearCachedData();
 			string folder = Path.Combine(Path.GetTempPath(), "renvera-tests-" + Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(folder, "registry"));
 			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(folder, "data"));

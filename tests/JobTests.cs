@@ -216,6 +216,10 @@ namespace Jalnelin.Renvera.Tests
 		{
 			PlazeInfoResponse tagged = Help.Tag(Help.NewLocation(), "Show Cafe", "Munich", "DE");
 			WdgMainPage page = Help.MainPage();
+			ArrayList painters = new ArrayList();
+			InvalidateEventHandler painter = delegate { painters.Add(System.Threading.Thread.CurrentThread); };
+			Help.Field<PictureBox>(page, "picMap").Invalidated += painter;
+			Help.Field<PictureBox>(page, "picImage").Invalidated += painter;
 			Help.Login();
 			Assert.AreEqual("Show Cafe", Help.Field<Label>(page, "lblHeadName").Text);
 			Assert.AreEqual("80331 Munich", Help.Field<Label>(page, "lblValCity").Text);
@@ -229,6 +233,8 @@ namespace Jalnelin.Renvera.Tests
 			PictureBox picture = Help.Field<PictureBox>(page, "picImage");
 			Assert.IsTrue(Help.Pump(delegate { return map.Image != null && map.Image.Height == 79 && picture.Image != null && picture.Image.Height == 79; }), "map and picture downloaded");
 			Assert.IsTrue(File.Exists(ImageDownloader.TempDir + "map_" + tagged.plazehash + ".png"));
+			foreach (System.Threading.Thread thread in painters)
+				Assert.AreSame(System.Threading.Thread.CurrentThread, thread, "the pictures are set on the windows' thread");
 
 			Tasks.Disconnect();
 			Help.NoNetwork();
@@ -265,6 +271,7 @@ namespace Jalnelin.Renvera.Tests
 			Assert.AreEqual("New Cafe", stored.name);
 			Assert.AreEqual("Munich", stored.city);
 			Assert.AreEqual("Germany", stored.country);
+			Assert.AreEqual("GMT-05:00", stored.timezone, "west of UTC");
 			Assert.IsFalse(editor.Visible);
 			Assert.AreEqual("Renvera - New Cafe", main.Text);
 		}
@@ -376,6 +383,10 @@ namespace Jalnelin.Renvera.Tests
 				"http://jalnelin.example/people/" + buddy,
 				office.plazeurl,
 				"http://jalnelin.example/messages/send/" + buddy + "?launcher=" + Settings.SessionID }, opened);
+
+			Tasks.Update();
+			Assert.IsTrue(row.IsDisposed, "a reload disposes the old rows");
+			Assert.IsFalse(Help.Field<WdgBuddies>(page, "wdgBuddies").Controls.Contains(row));
 		}
 
 		[Test, Order(11)]
@@ -531,6 +542,16 @@ namespace Jalnelin.Renvera.Tests
 				"#RENVERA_GCALLPARTNER GET CALL 7 PARTNER_HANDLE",
 				"#RENVERA_CALLCHATCREATE CHAT CREATE bob",
 				"#RENVERA_CALLMSG CHATMESSAGE #bob/$ann;1 " + Help.Call(handler, "ProcessTemplate", SkypeSettings.MessageTemplateOut, Settings.Plaze) }, sent, "the location on an outgoing call");
+
+			SkypeSettings.SendMessageOut = false;
+			SkypeSettings.SendMessageIn = true;
+			sent = Help.SkypeCommands(delegate
+			{
+				Play(handler, CopyData(handler, skype, "CALL 8 STATUS ROUTING"));
+				Play(handler, CopyData(handler, skype, "CALL 8 STATUS RINGING"));
+			});
+			Assert.IsEmpty(sent, "an outgoing call gets no message for incoming calls");
+			SkypeSettings.SendMessageIn = false;
 
 			sent = Help.SkypeCommands(delegate { Controller.StopSkypeIntegration(); });
 			CollectionAssert.Contains(sent, "#RENVERA_END SET PROFILE CITY Vienna", "the profile restored");

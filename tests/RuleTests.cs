@@ -175,10 +175,12 @@ namespace Jalnelin.Renvera.Tests
 		{
 			public int Loads = 0;
 			public LoadedOnDemandDictionaryItem[] Next = null;
+			public ManualResetEvent Answer = new ManualResetEvent(true);
 
 			protected override LoadedOnDemandDictionaryItem[] DoLoad()
 			{
 				Loads++;
+				Answer.WaitOne();
 				if (Next == null)
 					throw new WebException("no connection");
 				return Next;
@@ -211,6 +213,20 @@ namespace Jalnelin.Renvera.Tests
 			Assert.AreEqual("Germany", dictionary["DE"]);
 			Assert.AreEqual("DE", dictionary.GetKey("Germany"));
 			Assert.AreEqual(2, dictionary.Loads);
+
+			Dictionary slow = new Dictionary();
+			slow.Next = dictionary.Next;
+			slow.Answer.Reset();
+			Thread first = new Thread(delegate() { slow.Load(); });
+			Thread second = new Thread(delegate() { Assert.AreEqual(1, slow.Count); });
+			first.Start();
+			Help.Pump(delegate { return slow.Loads == 1; }, 2000);
+			second.Start();
+			Help.Pump(delegate { return (second.ThreadState & ThreadState.WaitSleepJoin) != 0; }, 2000);
+			slow.Answer.Set();
+			first.Join();
+			second.Join();
+			Assert.AreEqual(1, slow.Loads, "a thread that comes during the load gets its items");
 		}
 
 		private static string WriteCountryCache(string signature)
@@ -242,6 +258,28 @@ namespace Jalnelin.Renvera.Tests
 			cache = WriteCountryCache(null);
 			File.SetLastWriteTime(cache, DateTime.Now.AddDays(-31));
 			Assert.AreEqual("", new Countries()["XX"], "older than 30 days");
+
+			cache = WriteCountryCache(null);
+			using (FileStream stream = new FileStream(cache, FileMode.Open))
+				stream.SetLength(stream.Length - 10);
+			Assert.AreEqual("", new Countries()["XX"], "cut off before its signature");
+		}
+
+		[Test]
+		public void PZLine_DrawsInItsCurrentForeColor()
+		{
+			Jalnelin.Widgets.PZLine line = new Jalnelin.Widgets.PZLine();
+			line.Width = 10;
+			using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(10, 1))
+			using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap))
+			{
+				line.ForeColor = System.Drawing.Color.Red;
+				Help.Call(line, "OnPaint", new PaintEventArgs(g, line.ClientRectangle));
+				line.ForeColor = System.Drawing.Color.Blue;
+				Help.Call(line, "OnPaint", new PaintEventArgs(g, line.ClientRectangle));
+				Assert.AreEqual(System.Drawing.Color.Blue.ToArgb(), bitmap.GetPixel(5, 0).ToArgb());
+			}
+			line.Dispose();
 		}
 
 		[Test]

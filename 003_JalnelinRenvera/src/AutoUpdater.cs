@@ -122,8 +122,10 @@ namespace Jalnelin.Renvera
 				string file = GetTempDir() + _downloadVersion.ToString() + ".exe";
 				FileInfo fi =  new FileInfo(file);
 				if (!fi.Exists) {
+					// a download cut off midway never takes the installer's name
 					WebClient client = new WebClient();
-					client.DownloadFile(_downloadURL, file);
+					client.DownloadFile(_downloadURL, file + ".part");
+					File.Move(file + ".part", file);
 				}
 
 				_downloadedFile = file;

@@ -16,7 +16,7 @@ namespace Jalnelin.Renvera
 			string newUrl = "";
 			string param = paramName + "=" + paramValue;
 			newUrl = Regex.Replace(url, "([?&])" + paramName + "=[^&]*", "${1}" + param);
-			if (newUrl == url)
+			if (!Regex.IsMatch(url, "[?&]" + paramName + "="))
 			{
 				if (url.IndexOf("?") >= 0)
 				{

@@ -94,6 +94,8 @@ namespace Jalnelin.Renvera
 		/// </summary>
 		public static System.Collections.Specialized.StringCollection TimeZones
 		{
+			// one reader at a time, so none sees the list while it is being filled
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			get
 			{
 				// The field is null only before the first read and is never reset here, so the

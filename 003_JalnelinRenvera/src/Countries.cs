@@ -79,6 +79,7 @@ namespace Jalnelin.Renvera
 			}
 			catch (Exception)
 			{
+				items = null;
 			}
 			finally
 			{

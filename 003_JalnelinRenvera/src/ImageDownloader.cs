@@ -59,7 +59,8 @@ namespace Jalnelin.Renvera
 
     private void Dispose(bool disposing)
     {
-      if(!this._disposed)
+      // the finalizer leaves the picture box and the images to their own owners
+      if(!this._disposed && disposing)
       {
         if (_picBox != null)
         {
@@ -108,16 +109,18 @@ namespace Jalnelin.Renvera
           RestoreDefault();
           File.Delete(_imageFileName);
         }
-        Thread t = new Thread(new ThreadStart(DownloadImage));
+        // each download gets its own paths, so a later Start doesn't change an earlier one's
+        Thread t = new Thread(new ParameterizedThreadStart(DownloadImage));
         t.IsBackground = true;
-        t.Start();
+        t.Start(new string[] { _imageServerPath, _imageFileName });
       }
       catch(Exception){ RestoreDefault(); }
     }
 
-    private void DownloadImage()
+    private void DownloadImage(object paths)
     {
-      if (_imageFileName.Length == 0 || _imageServerPath.Length == 0 || _picBox == null)
+      string imageServerPath = ((string[])paths)[0], imageFileName = ((string[])paths)[1];
+      if (imageFileName.Length == 0 || imageServerPath.Length == 0 || _picBox == null)
       {
         RestoreDefault();
         return;
@@ -125,23 +128,39 @@ namespace Jalnelin.Renvera
 
       try
       {
-        FileInfo f = new FileInfo(_imageFileName);
+        FileInfo f = new FileInfo(imageFileName);
         if (!f.Exists)
         {
-          WebClient wc = new WebClient();
-          wc.DownloadFile(_imageServerPath, _imageFileName);
+          using (WebClient wc = new WebClient())
+          {
+            wc.DownloadFile(imageServerPath, imageFileName);
+          }
         }
 
-        Bitmap bmp = ResizeImage(_imageFileName, _imageSize);
-        if (_picBox != null && bmp != null)
+        Bitmap bmp = ResizeImage(imageFileName, _imageSize);
+        // the picture box and the images it shows belong to the windows' thread
+        MethodInvoker show = delegate
         {
-          _picBox.Image = bmp;
-        }
-        if(_downloadedImage != null)
-        {
-          _downloadedImage.Dispose();
-        }
-        _downloadedImage = bmp;
+          // an image that a later Start replaced is not shown
+          if (imageFileName != _imageFileName)
+          {
+            bmp.Dispose();
+            return;
+          }
+          if (_picBox != null && bmp != null)
+          {
+            _picBox.Image = bmp;
+          }
+          if(_downloadedImage != null)
+          {
+            _downloadedImage.Dispose();
+          }
+          _downloadedImage = bmp;
+        };
+        if (_picBox != null && _picBox.InvokeRequired)
+          _picBox.BeginInvoke(show);
+        else
+          show();
       }
       catch(Exception)
       { 
@@ -198,6 +217,11 @@ namespace Jalnelin.Renvera
     {
       try
       {
+        if (_picBox != null && _picBox.InvokeRequired)
+        {
+          _picBox.BeginInvoke(new MethodInvoker(RestoreDefault));
+          return;
+        }
         if (_picBox != null)
         {
           _picBox.Image = _defaultImage;

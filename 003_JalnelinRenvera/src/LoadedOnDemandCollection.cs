@@ -139,26 +139,28 @@ namespace Jalnelin.Renvera
 
 		public void Load()
 		{
-			// This check sits outside the lock, so a second thread can pass it during a load. It
-			// then returns on _isLoading with whatever data exists at that point.
+			// This check sits outside the lock; a second thread that passes it during a load
+			// waits on the lock and then finds the items loaded. The items are put in place
+			// whole, so no thread sees a part of them.
 			if ( IsInititalized )
 				return;
 
 			lock(this)
 			{
-				if ( _isLoading )
+				if ( _isLoading || IsInititalized )
 					return;
 
 				try
 				{	_isLoading = true;
-					_data.Clear();
+					ArrayList data = new ArrayList();
 
 					// Load errors are swallowed. The collection stays empty and is reloaded on the
 					// next access.
 					LoadedOnDemandCollectionItem[] tmpData = DoLoad();
 					if ( tmpData != null )
 						foreach (LoadedOnDemandCollectionItem item in tmpData )
-							_data.Add(item);
+							data.Add(item);
+					_data = data;
 				}
 				catch(Exception exc) { } // just swallow
 				finally

@@ -130,7 +130,8 @@ namespace Jalnelin.Renvera
 
 			lock (this)
 			{
-				if (_isLoading)
+				// a thread that waited here while another loaded finds the items there
+				if (_isLoading || IsInititalized)
 					return;
 
 				try
@@ -138,13 +139,14 @@ namespace Jalnelin.Renvera
 					try
 					{
 						_isLoading = true;
-						_data.Clear();
+						ArrayList data = new ArrayList();
 						LoadedOnDemandDictionaryItem[] items = DoLoad();
 						if (items != null)
 						{
 							foreach (LoadedOnDemandDictionaryItem item in items)
-								_data.Add(item);
+								data.Add(item);
 						}
+						_data = data;
 					}
 					catch (Exception)
 					{

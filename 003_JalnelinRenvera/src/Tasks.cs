@@ -355,6 +355,7 @@ namespace Jalnelin.Renvera
 			{
 				frmOptions options = new frmOptions();
 				options.ShowDialog();
+				options.Dispose();
 			}
 			catch(Exception ex)
 			{

@@ -45,8 +45,9 @@ namespace Jalnelin.Renvera {
 		}
         public void DoLoadBuddies() {
             // Cleared before the connection check, so an offline user or a null fetch leaves the
-            // panel empty.
-            Controls.Clear();
+            // panel empty. Each old row is disposed, which also takes it off the panel.
+            while (Controls.Count > 0)
+                Controls[0].Dispose();
             if (!Settings.IsConnected()) return;
 
             BuddyResponse[] buddies = Tasks.GetBuddies();

@@ -112,6 +112,7 @@ namespace Jalnelin.Renvera {
 				if (components != null) {
 					components.Dispose ();
 				}
+				timerClock.Dispose ();
 				if (_downloadMap!=null) {
 					_downloadMap.Dispose ();
 					_downloadMap=null;
@@ -954,6 +955,7 @@ namespace Jalnelin.Renvera {
 			Tasks.Update ();
 			frmEditPlaze dlg=new frmEditPlaze ();
 			dlg.ShowDialog (this);
+			dlg.Dispose ();
 		}
 
 		private void btnOpenInBrowser_Click (object sender, System.EventArgs e)
@@ -1025,6 +1027,7 @@ namespace Jalnelin.Renvera {
 				// help user enter lat/lon
 				frmEditPlaze dlg=new frmEditPlaze ();
 				dlg.ShowDialog (this);
+				dlg.Dispose ();
 			}
 			else {
 				Tasks.OpenCurrentPlaze ();

@@ -643,6 +643,7 @@ namespace Jalnelin.Renvera {
 		private void mnuTrayEditPlaze_Click(object sender, System.EventArgs e) {
 			frmEditPlaze dlg = new frmEditPlaze();
 			dlg.ShowDialog(this);
+			dlg.Dispose();
 		}
 
 		private void mnuTrayFindStuff_Click(object sender, System.EventArgs e) {

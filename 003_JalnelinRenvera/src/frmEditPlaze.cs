@@ -62,6 +62,7 @@ namespace Jalnelin.Renvera
 			// Combos must be filled first because FindStringExact searches their items. The
 			// setters fire the change handlers, which validate the loaded values.
 			FillPlaze();
+			_isDirty = false;
 
 			// The current position is the fallback when no position has been stored yet.
 			Common.RestoreForm(

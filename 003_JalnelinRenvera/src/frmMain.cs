@@ -702,6 +702,7 @@ namespace Jalnelin.Renvera
         {
             frmEditPlaze frmEP = new frmEditPlaze();
             frmEP.ShowDialog(this);
+            frmEP.Dispose();
         }
 
         private void mnuFindMap_Click(object sender, EventArgs e)
@@ -767,6 +768,7 @@ namespace Jalnelin.Renvera
         {
             frmAbout frm = new frmAbout();
             frm.ShowDialog(this);
+            frm.Dispose();
         }
 
         private void pnlHeader_Paint(object sender, System.Windows.Forms.PaintEventArgs e)

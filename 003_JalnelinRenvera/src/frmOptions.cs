@@ -94,6 +94,8 @@ namespace Jalnelin.Renvera
 		/// </summary>
 		protected override void OnLoad(EventArgs e)
 		{
+			// first, as the base centres the dialog on its parent
+			base.OnLoad(e);
 			// restore position
 			Common.RestoreForm(this, SettingsManager.GetInt("OptionsLeft", Left), SettingsManager.GetInt("OptionsTop", Top));
 		}
@@ -199,7 +201,7 @@ namespace Jalnelin.Renvera
 			// btnOK
 			// 
 			this.btnOK.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
-			this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
+			this.btnOK.DialogResult = System.Windows.Forms.DialogResult.None;
 			this.btnOK.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
 			this.btnOK.Location = new System.Drawing.Point(8, 320);
 			this.btnOK.Name = "btnOK";

@@ -80,7 +80,8 @@ namespace Jalnelin.Renvera
 
     private void UpdateUpdatesTray()
     {
-      if (trayUpdates == null)
+      // after the shutdown the updater's thread may still report, to a form that is gone
+      if (trayUpdates == null || IsDisposed)
       {
         return;
       }

@@ -43,7 +43,9 @@ namespace Jalnelin.Settings
 		public static object GetValue( string valueName)
 		{
 			RegistryKey key = GetDefaultKey();
-			return key.GetValue( valueName);
+			object val = key.GetValue( valueName);
+			key.Close();
+			return val;
 		}
 
 		public static void SetValue( string valueName, object val)
@@ -51,6 +53,7 @@ namespace Jalnelin.Settings
 			RegistryKey key = GetDefaultKey();
 
 			key.SetValue( valueName, val);
+			key.Close();
 		}
 
 		public static void SetAutoStart( string name, string path)
@@ -69,10 +72,12 @@ namespace Jalnelin.Settings
 			if (path.Length == 0)
 			{
 				startupkey.DeleteValue( name, false);
+				startupkey.Close();
 				return;
 			}
 
 			startupkey.SetValue( name, path);
+			startupkey.Close();
 		}
 		
 		private static RegistryKey GetDefaultKey()

@@ -211,9 +211,9 @@ namespace Jalnelin.Widgets
 
             if (this.ShowFocusCues && this.Focused)
             {
-                // The focus rectangle comes from the clip rectangle, so a partial repaint draws it
-                // around the invalidated area only.
-                Rectangle focusRect = e.ClipRectangle;
+                // The focus rectangle comes from the client rectangle, so a partial repaint draws
+                // it around the whole button.
+                Rectangle focusRect = ClientRectangle;
                 focusRect.Inflate(-3,-3);
                 ControlPaint.DrawFocusRectangle (e.Graphics, focusRect, Colors.ForegroundDark, Color.Transparent);
             }

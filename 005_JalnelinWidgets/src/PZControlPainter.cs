@@ -92,6 +92,8 @@ namespace Jalnelin.Widgets
             sFormat.Trimming = StringTrimming.EllipsisWord;
 
             g.DrawString (text, f, b, rclient, sFormat);
+
+            sFormat.Dispose();
         }
         #endregion
 
@@ -170,11 +172,13 @@ namespace Jalnelin.Widgets
             m.Translate (leftPos, topPos, MatrixOrder.Append);
 
             path.Transform (m);
+            m.Dispose();
 
             Brush b = new SolidBrush (c);
             g.FillPath (b, path);
 
             b.Dispose();
+            path.Dispose();
         }
         #endregion
 
@@ -298,9 +302,9 @@ namespace Jalnelin.Widgets
 
             RectangleF rect = r.GetBounds (g);
 
-            // The source starts at the control's position within the parent, so the piece of the
-            // parent lying under the control is what gets copied.
-            Rectangle destRect = new Rectangle (c.Left, c.Top, (int)rect.Width, (int)rect.Height);
+            // The source starts at the region's position within the parent, so the piece of the
+            // parent lying under the region is what gets copied.
+            Rectangle destRect = new Rectangle (c.Left + (int)rect.X, c.Top + (int)rect.Y, (int)rect.Width, (int)rect.Height);
 
             Region clip = g.Clip;
             // The previous clip is put back after drawing so that later painting is not limited to
@@ -308,6 +312,7 @@ namespace Jalnelin.Widgets
             g.Clip = r;
             g.DrawImage (b, rect, destRect, GraphicsUnit.Pixel);
             g.Clip = clip;
+            clip.Dispose();
 
             b.Dispose();
         }

@@ -93,14 +93,25 @@ namespace Jalnelin.Widgets
         {
             base.OnPaint (e);
 
-            // The pen is created lazily from ForeColor on first paint. A later change to ForeColor
-            // does not update it.
+            // The pen is created lazily from ForeColor on first paint, and again after ForeColor
+            // changes.
             if (_penDark == null)
             {
                 _penDark = new Pen (this.ForeColor, 1);
             }
 
             e.Graphics.DrawLine (_penDark, 0, 0, Width, 0);
+        }
+        #endregion
+        #region protected override void OnForeColorChanged(EventArgs e)
+        protected override void OnForeColorChanged(EventArgs e)
+        {
+            if (_penDark != null)
+            {
+                _penDark.Dispose();
+                _penDark = null;
+            }
+            base.OnForeColorChanged (e);
         }
         #endregion
         #region protected override void OnResize(EventArgs e)

@@ -232,7 +232,7 @@ namespace Jalnelin.Renvera.Skype
 					case "RINGING":
 						if ( CallStatus == ECallStatus.CallInitiated && Jalnelin.Renvera.SkypeSettings.SendMessageOut )
 							CallStatus = ECallStatus.Outgoing;
-						else if ( Jalnelin.Renvera.SkypeSettings.SendMessageIn )
+						else if ( CallStatus != ECallStatus.CallInitiated && Jalnelin.Renvera.SkypeSettings.SendMessageIn )
 							CallStatus = ECallStatus.Incoming;
 						else
 						{
