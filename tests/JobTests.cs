@@ -696,7 +696,17 @@ namespace Jalnelin.Renvera.Tests
 			SkypeSettings.UpdateLocation = false;
 			Assert.IsNull(Help.Get(frmController.Instance, "sysTray"), "no tray icon");
 			Assert.IsNull(Help.Get(frmController.Instance, "_skypeMessageHandler"), "Skype closed");
-			Assert.IsTrue(Help.Field<Form>(frmController.Instance, "_updatesControler").IsDisposed, "the updater closed");
+			Form updates = Help.Field<Form>(frmController.Instance, "_updatesControler");
+			Assert.IsTrue(updates.IsDisposed, "the updater closed");
+			Exception late = null;
+			System.Threading.Thread download = new System.Threading.Thread(delegate()
+			{
+				try { Help.Call(Help.Get(updates, "_updater"), "OnUpdateError"); }
+				catch (Exception ex) { late = ex; }
+			});
+			download.Start();
+			download.Join();
+			Assert.IsNull(late, "a download that fails after the quit leaves the closed updater alone");
 			Assert.IsEmpty(Directory.GetFiles(ImageDownloader.TempDir), "pictures deleted");
 			Assert.IsTrue(Help.Pump(delegate { return Help.Main == null || Help.Main.IsDisposed; }), "the window closed");
 		}
