@@ -218,7 +218,8 @@ namespace Jalnelin.Renvera.Tests
 			slow.Next = dictionary.Next;
 			slow.Answer.Reset();
 			Thread first = new Thread(delegate() { slow.Load(); });
-			Thread second = new Thread(delegate() { Assert.AreEqual(1, slow.Count); });
+			int seen = 0;
+			Thread second = new Thread(delegate() { seen = slow.Count; });
 			first.Start();
 			Help.Pump(delegate { return slow.Loads == 1; }, 2000);
 			second.Start();
@@ -226,6 +227,7 @@ namespace Jalnelin.Renvera.Tests
 			slow.Answer.Set();
 			first.Join();
 			second.Join();
+			Assert.AreEqual(1, seen);
 			Assert.AreEqual(1, slow.Loads, "a thread that comes during the load gets its items");
 		}
 
