@@ -14,19 +14,19 @@ namespace Jalnelin.Widgets
         /// </summary>
         public static Font FontHeading
         { 
-            get { return new Font("Verdana", (float)11, FontStyle.Bold, GraphicsUnit.Point); } 
+            get { return new Font("Verdana", 11F, FontStyle.Bold, GraphicsUnit.Point); } 
         }
         public static Font FontText
         { 
-            get { return new Font("Verdana", (float)10, FontStyle.Regular, GraphicsUnit.Point); } 
+            get { return new Font("Verdana", 10F, FontStyle.Regular, GraphicsUnit.Point); } 
         }
         public static Font FontCaption
         { 
-            get { return new Font("Verdana", (float)10, FontStyle.Bold, GraphicsUnit.Point); } 
+            get { return new Font("Verdana", 10F, FontStyle.Bold, GraphicsUnit.Point); } 
         }
         public static Font FontButton
         { 
-            get { return new Font("Verdana", (float)11, FontStyle.Bold, GraphicsUnit.Point); } 
+            get { return new Font("Verdana", 11F, FontStyle.Bold, GraphicsUnit.Point); } 
         }
 
         /// <summary>

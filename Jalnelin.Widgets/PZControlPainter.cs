@@ -104,7 +104,7 @@ namespace Jalnelin.Widgets
             //rectangle points
             int widthArcRect = 10, diameterArc = 2 * widthArcRect, left = 0, right = 100, bottom = right, top = 0;
             // diagEdge is about 14, which is 10 times √2 truncated to an int.
-            int diagEdge = (int)(Math.Sqrt(2) * (float)widthArcRect);
+            int diagEdge = (int)(Math.Sqrt(2) * widthArcRect);
 
             //This draws a rectangle with straight edges on the left sides,
             //rounded edge on the bottom right corner.
@@ -288,10 +288,7 @@ namespace Jalnelin.Widgets
             Bitmap b = new Bitmap (c.Parent.ClientRectangle.Width , c.Parent.ClientRectangle.Height);
             Graphics g1 = Graphics.FromImage (b);
 
-            int PRF_CLIENT = 0x00000004;
-            int PRF_ERASEBKGND = 0x00000008;
-
-            IntPtr lParam = new IntPtr (PRF_CLIENT | PRF_ERASEBKGND);
+            IntPtr lParam = new IntPtr (Win32.PRF_CLIENT | Win32.PRF_ERASEBKGND);
             IntPtr hdc = g1.GetHdc();
 
             Win32.SendMessage (c.Parent.Handle, Win32.WM_PRINT, hdc, lParam);
@@ -304,13 +301,13 @@ namespace Jalnelin.Widgets
 
             // The source starts at the region's position within the parent, so the piece of the
             // parent lying under the region is what gets copied.
-            Rectangle destRect = new Rectangle (c.Left + (int)rect.X, c.Top + (int)rect.Y, (int)rect.Width, (int)rect.Height);
+            Rectangle srcRect = new Rectangle (c.Left + (int)rect.X, c.Top + (int)rect.Y, (int)rect.Width, (int)rect.Height);
 
             Region clip = g.Clip;
             // The previous clip is put back after drawing so that later painting is not limited to
             // r.
             g.Clip = r;
-            g.DrawImage (b, rect, destRect, GraphicsUnit.Pixel);
+            g.DrawImage (b, rect, srcRect, GraphicsUnit.Pixel);
             g.Clip = clip;
             clip.Dispose();
 

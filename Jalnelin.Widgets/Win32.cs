@@ -21,8 +21,7 @@ namespace Jalnelin.Widgets
         public const int EN_UPDATE = 0x0400;
 
         /// <summary>
-        /// PRF flags are bits that combine in WM_PRINT's lParam. They are declared long here, while
-        /// the painter builds its own int copies.
+        /// PRF flags are bits that combine in WM_PRINT's lParam.
         /// </summary>
         public const long PRF_CHECKVISIBLE = 0x00000001L;
         public const long PRF_NONCLIENT = 0x00000002L;
