@@ -12,31 +12,31 @@ unsafe class Module
     
     [DllImport("wininet.dll", CharSet=CharSet.Ansi, CallingConvention=CallingConvention.Winapi, ExactSpelling=false, SetLastError=false, PreserveSig=true)]
     [SuppressUnmanagedCodeSecurity()]
-    public static extern unsafe int InternetGetConnectedState(uint* p0, uint p1);
+    public static extern unsafe int InternetGetConnectedState(uint* flags, uint reserved);
     
     [DllImport("msvcrt.dll", EntryPoint="free", CharSet=CharSet.Ansi, CallingConvention=CallingConvention.Cdecl, ExactSpelling=true, SetLastError=false, PreserveSig=true)]
     [SuppressUnmanagedCodeSecurity()]
-    public static extern unsafe void delete(void* p0);
+    public static extern unsafe void free(void* memory);
     
     [DllImport("msvcrt.dll", EntryPoint="malloc", CharSet=CharSet.Ansi, CallingConvention=CallingConvention.Cdecl, ExactSpelling=true, SetLastError=false, PreserveSig=true)]
     [SuppressUnmanagedCodeSecurity()]
-    public static extern unsafe void* @new(uint p0);
+    public static extern unsafe void* malloc(uint size);
     
     [DllImport("iphlpapi.dll", CharSet=CharSet.Ansi, CallingConvention=CallingConvention.Winapi, ExactSpelling=true, SetLastError=false, PreserveSig=true)]
     [SuppressUnmanagedCodeSecurity()]
-    public static extern unsafe uint GetAdaptersInfo(_IP_ADAPTER_INFO* p0, uint* p1);
+    public static extern unsafe uint GetAdaptersInfo(_IP_ADAPTER_INFO* adapterInfo, uint* size);
     
     [DllImport("wsock32.dll", CharSet=CharSet.Ansi, CallingConvention=CallingConvention.Winapi, ExactSpelling=true, SetLastError=false, PreserveSig=true)]
     [SuppressUnmanagedCodeSecurity()]
-    public static extern unsafe uint inet_addr(sbyte* p0);
+    public static extern unsafe uint inet_addr(sbyte* address);
     
     /// <summary>
     /// SendARP takes addresses as network-order values such as inet_addr returns, and writes the
-    /// hardware address into p2 with its length in p3.
+    /// hardware address into macAddress and its length into length.
     /// </summary>
     [DllImport("Iphlpapi.dll", CharSet=CharSet.Ansi, CallingConvention=CallingConvention.Winapi, ExactSpelling=true, SetLastError=false, PreserveSig=true)]
     [SuppressUnmanagedCodeSecurity()]
-    public static extern unsafe uint SendARP(uint p0, uint p1, uint* p2, uint* p3);
+    public static extern unsafe uint SendARP(uint destination, uint source, uint* macAddress, uint* length);
     
     [DllImport("ole32.dll", CharSet=CharSet.Ansi, CallingConvention=CallingConvention.Winapi, ExactSpelling=true, SetLastError=false, PreserveSig=true)]
     [SuppressUnmanagedCodeSecurity()]
@@ -102,7 +102,7 @@ namespace Jalnelin
                 if (Module.GetAdaptersInfo(null, &size) != ERROR_BUFFER_OVERFLOW)
                     return adapters;
 
-                _IP_ADAPTER_INFO* buffer = (_IP_ADAPTER_INFO*)Module.@new(size);
+                _IP_ADAPTER_INFO* buffer = (_IP_ADAPTER_INFO*)Module.malloc(size);
                 try
                 {
                     if (Module.GetAdaptersInfo(buffer, &size) != ERROR_SUCCESS)
@@ -123,7 +123,7 @@ namespace Jalnelin
                 }
                 finally
                 {
-                    Module.delete(buffer);
+                    Module.free(buffer);
                 }
                 return adapters;
             }
