@@ -103,7 +103,7 @@ namespace Jalnelin.Renvera
           RestoreDefault();
           return;
         }
-        _imageFileName = TempDir + (string)parts.GetValue(parts.Length - 1);
+        _imageFileName = TempDir + parts[parts.Length - 1];
         if (forceUpdate && _picBox != null)
         {
           RestoreDefault();
@@ -180,8 +180,8 @@ namespace Jalnelin.Renvera
       float ratio = 0;
       float ratioX = 0;
       float ratioY = 0;
-      ratioX = (float)size.Width / (float)originalWidth;
-      ratioY = (float)size.Height / (float)originalHeight;
+      ratioX = (float)size.Width / originalWidth;
+      ratioY = (float)size.Height / originalHeight;
       // Use whatever multiplier is the smaller one
       if (ratioY < ratioX)
       {

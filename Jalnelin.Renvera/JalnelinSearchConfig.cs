@@ -3,7 +3,7 @@ namespace Jalnelin.Renvera
   public struct JalnelinSearchConfig
   {
     public int KindOfNetworkIndex;
-    public int KindOfPlazeMapping;
+    public int KindOfPlazeIndex;
     public PlazeInternetAccess InternetAccess;
     public bool ShowGoogleMap;
 
@@ -13,7 +13,7 @@ namespace Jalnelin.Renvera
     public JalnelinSearchConfig(int kindOfPlaze)
     {
       KindOfNetworkIndex = 0;
-      KindOfPlazeMapping = kindOfPlaze;
+      KindOfPlazeIndex = kindOfPlaze;
       InternetAccess = PlazeInternetAccess.Public;
       ShowGoogleMap = true;
     }

@@ -9,20 +9,20 @@ namespace Jalnelin.Renvera
         {
             // This is built from the plaze class list loaded from the server. It keeps the same
             // order and size, but the entry with id 0 is renamed "Any".
-            KindOfJalnelin POM = Constants.KindOfPlazeMapping;
-            POM.Load();
-            if ( POM.IsInititalized )
+            KindOfJalnelin plazeKinds = Constants.KindOfPlazeMapping;
+            plazeKinds.Load();
+            if ( plazeKinds.IsInititalized )
             {
-                LoadedOnDemandCollectionItem[] tmpData = new LoadedOnDemandCollectionItem[POM.Count];
+                LoadedOnDemandCollectionItem[] tmpData = new LoadedOnDemandCollectionItem[plazeKinds.Count];
                 int i=0;
-                foreach (LoadedOnDemandCollectionItem item in POM)
+                foreach (LoadedOnDemandCollectionItem item in plazeKinds)
                 {
                     if ( item.id != 0 )
-                        tmpData.SetValue(item, i);
+                        tmpData[i] = item;
                     else 
                     {
                         LoadedOnDemandCollectionItem li; li.description = "Any"; li.id = 0;
-                        tmpData.SetValue(li, i);
+                        tmpData[i] = li;
                     }
                     i++;
                 }	

@@ -11,7 +11,7 @@ namespace Jalnelin.Renvera
 		/// <summary>
 		/// A coordinate the server doesn't know
 		/// </summary>
-		private const double UNKNOWN_COORDINATE = 999;
+		public const double UNKNOWN_COORDINATE = 999;
 
 		private string _name;
 		private string _city;

@@ -242,7 +242,7 @@ namespace Jalnelin.Renvera
 			url = "search/?b=search&search=show+list";
 			url = Common.AppendParamToURL( url, "check_google", bool2string(config.ShowGoogleMap) );
 			url = Common.AppendParamToURL( url, "public", ((int)config.InternetAccess).ToString() );
-			url = Common.AppendParamToURL( url, "class", config.KindOfPlazeMapping.ToString() );
+			url = Common.AppendParamToURL( url, "class", config.KindOfPlazeIndex.ToString() );
 			url = Common.AppendParamToURL( url, "techclass", config.KindOfNetworkIndex.ToString() );
 			url = Common.AppendParamToURL( url, "vicinity", vicinityIndex.ToString() );
 			url = Common.AppendParamToURL( url, "fromhere", Settings.Plaze.Hash );

@@ -110,7 +110,7 @@ namespace Jalnelin.Renvera
 			if( !ret )
 				return new Result("The value is not a number");
 
-			if( val != 999d )
+			if( val != Plaze.UNKNOWN_COORDINATE )
 			{
 				if( val < -180 || val > 180 )
 				{

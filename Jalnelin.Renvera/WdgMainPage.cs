@@ -903,7 +903,7 @@ namespace Jalnelin.Renvera {
 				// The code treats 999 as a missing coordinate, so the label stays empty unless
 				// both values are known. With "#.###", 50.94123 shows as "50.941", and 0.5 shows
 				// as ".5" without a leading zero.
-				if (plaze.Latitude!=999 && plaze.Longitude!=999) {
+				if (plaze.Latitude!=Plaze.UNKNOWN_COORDINATE && plaze.Longitude!=Plaze.UNKNOWN_COORDINATE) {
 					lblValLatLon.Text=plaze.Latitude.ToString ("#.###")+"/"+plaze.Longitude.ToString ("#.###");
 				}
 				lblValStreet.Text=plaze.Street;
@@ -1023,7 +1023,7 @@ namespace Jalnelin.Renvera {
 			Plaze plaze=Settings.Plaze;
 			// A valid place whose coordinates are both 999 opens the edit dialog so the user can
 			// enter a latitude and longitude. Any other place opens in the browser.
-			if (plaze.IsValid () && plaze.Longitude==999 && plaze.Latitude==999) {
+			if (plaze.IsValid () && plaze.Longitude==Plaze.UNKNOWN_COORDINATE && plaze.Latitude==Plaze.UNKNOWN_COORDINATE) {
 				// help user enter lat/lon
 				frmEditPlaze dlg=new frmEditPlaze ();
 				dlg.ShowDialog (this);

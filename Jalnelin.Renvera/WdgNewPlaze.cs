@@ -350,7 +350,7 @@ namespace Jalnelin.Renvera {
 			plazeTimezone += ":00";
 			
 			plaze.Timezone = plazeTimezone;
-			plaze.NetworkIndex = 1;
+			plaze.NetworkIndex = Constants.NETWORK_KIND_LAN;
 			plaze.PlazeKind = "";						// always
 
 			plaze.Name = txtName.Text;

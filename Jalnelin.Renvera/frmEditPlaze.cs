@@ -541,8 +541,8 @@ namespace Jalnelin.Renvera
 
 					// Address mode never sends the shown coordinates; both become 999, outside any
 					// real latitude or longitude range.
-					p.Latitude	= 999;
-					p.Longitude	= 999;
+					p.Latitude	= Plaze.UNKNOWN_COORDINATE;
+					p.Longitude	= Plaze.UNKNOWN_COORDINATE;
 				}
 				else
 				{

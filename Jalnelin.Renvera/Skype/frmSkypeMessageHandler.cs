@@ -158,7 +158,7 @@ namespace Jalnelin.Renvera.Skype
 			// Replies arrive as space-separated words. Our own replies start with "#IDENTIFIER"
 			// echoed back from SendSkypeCommand, so "#RENVERA_INIT" marks the answer to a GET
 			// PROFILE sent by BackupProfile.
-			string[] param = message.Split((char) ' ');
+			string[] param = message.Split(' ');
 	
 			if (param.Length < 2)
 				return;
@@ -405,8 +405,7 @@ namespace Jalnelin.Renvera.Skype
 				// Make sure the message comes from skype
 				if ( SkypeAPIWindowHandle == m.WParam)
 				{
-					COPYDATASTRUCT cds = new COPYDATASTRUCT();
-					cds = (COPYDATASTRUCT) Marshal.PtrToStructure( m.LParam, typeof(COPYDATASTRUCT));
+					COPYDATASTRUCT cds = (COPYDATASTRUCT) Marshal.PtrToStructure( m.LParam, typeof(COPYDATASTRUCT));
 
 					if(cds.cbData > 0)
 					{
@@ -425,7 +424,7 @@ namespace Jalnelin.Renvera.Skype
 			{
 				// For attach messages, the status is carried in LParam and the sender's window in
 				// WParam.
-				msgCode = ((IntPtr)m.LParam).ToInt32();
+				msgCode = m.LParam.ToInt32();
 				switch (msgCode)	
 				{
 					case SKYPECONTROLAPI_ATTACH_SUCCESS:
